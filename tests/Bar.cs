@@ -98,6 +98,18 @@ class Bar : IDisposable
         return node;
     }
 
+    /// <summary>A drag of one node onto another, with Ctrl held for a copy.</summary>
+    public void Drop(TreeNode dragged, TreeNode target, bool ctrl)
+    {
+        target.EnsureVisible();
+        System.Drawing.Rectangle r = target.Bounds;
+        System.Drawing.Point p = Tree.PointToScreen(new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+        DragEventArgs e = new DragEventArgs(new DataObject(dragged), ctrl ? 9 : 1, p.X, p.Y,
+            DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.Move);
+        Call(Tree, "treeView_DragOver", Tree, e);
+        Call(Tree, "treeView_DragDrop", Tree, e);
+    }
+
     public static string PathOf(TreeNode node)
     {
         return XmlHelperClass.GetAbsoluteNodeFilePath(node.Tag);

@@ -97,7 +97,8 @@ namespace IECollector
 			}
 			DirectoryInfo info = new DirectoryInfo(parPath);
 			FileInfo[] fileInfo = info.GetFiles("*.htm", SearchOption.TopDirectoryOnly);
-			// Only subfolders whose names fit the thirteen-'?' wildcard are considered.
+			// The thirteen-'?' wildcard also matches shorter names (such as a page's "_files"
+			// folder), so only names of exactly thirteen characters are taken below.
 			DirectoryInfo[] dirInfo = info.GetDirectories("?????????????", SearchOption.TopDirectoryOnly);
 
 			StringCollection strCol = new StringCollection();
@@ -114,7 +115,7 @@ namespace IECollector
 			{
 				foreach (DirectoryInfo di in dirInfo)
 				{
-					strCol.Add(di.Name);
+					if (di.Name.Length == 13) strCol.Add(di.Name);
 				}
 			}
 			// Names already in the tree are dropped, leaving only unknown files and folders.

@@ -1,0 +1,73 @@
+using System.IO;
+using System.Windows.Forms;
+using IECollector;
+using Xunit;
+
+public class TransferTests
+{
+    static TreeNode[] ArchiveWithFolderAndPage(Bar bar, string name)
+    {
+        TreeNode archive = bar.NewArchive(name);
+        TreeNode folder = bar.NewFolder(archive, "F");
+        bar.Show("P", "p");
+        return new[] { archive, folder, bar.SavePage(folder) };
+    }
+
+    static void AssertPage(TreeNode page, string title)
+    {
+        string file = Bar.PathOf(page);
+        Assert.Equal(title, page.Text);
+        Assert.Equal(title, XmlHelperClass.GetNameFromTagNode(page.Tag));
+        Assert.True(File.Exists(file), file);
+        Assert.True(File.Exists(Path.Combine(file.Replace(".htm", "_files"), "pic.gif")));
+    }
+
+    [Fact]
+    public void CopyThenPaste_OfPageAndFolder_IntoAnotherArchive_CopiesFilesAndContents()
+    {
+        using (Bar bar = new Bar())
+        {
+            TreeNode[] a = ArchiveWithFolderAndPage(bar, "Copy from");
+            TreeNode b = bar.NewArchive("Copy to");
+            Bar.Call(bar.Tree, "OnCopy_Click", new ToolStripMenuItem { Tag = a[2] }, System.EventArgs.Empty);
+            Bar.Call(bar.Tree, "CopyNodePage", a[2], b);
+            Bar.Call(bar.Tree, "OnCopy_Click", new ToolStripMenuItem { Tag = a[1] }, System.EventArgs.Empty);
+            Bar.Call(bar.Tree, "CopyNodeFolder", a[1], b);
+
+            AssertPage(b.Nodes[0], "P");
+            Assert.Equal("F", b.Nodes[1].Text);
+            Assert.Equal("F", XmlHelperClass.GetNameFromTagNode(b.Nodes[1].Tag));
+            AssertPage(b.Nodes[1].Nodes[0], "P");
+            AssertPage(a[2], "P");
+            Assert.Same(((TagNodeObject)b.Tag).m_XmlHelperClass, ((TagNodeObject)b.Nodes[1].Nodes[0].Tag).m_XmlHelperClass);
+        }
+    }
+
+    [Fact]
+    public void DragAndDrop_MovesPagesAndFoldersWithinAndBetweenArchives_CopiesWithCtrl()
+    {
+        using (Bar bar = new Bar())
+        {
+            TreeNode[] a = ArchiveWithFolderAndPage(bar, "Drag from");
+            TreeNode b = bar.NewArchive("Drag to");
+            string pageFile = Bar.PathOf(a[2]);
+            bar.Drop(a[2], a[0], false);
+            Assert.Empty(a[1].Nodes);
+            Assert.False(File.Exists(pageFile));
+            TreeNode moved = a[0].Nodes[1];
+            AssertPage(moved, "P");
+
+            bar.Drop(moved, a[1], true);
+            AssertPage(a[1].Nodes[0], "P");
+            AssertPage(moved, "P");
+
+            string folderDir = Bar.PathOf(a[1]);
+            bar.Drop(a[1], b, false);
+            Assert.Single(a[0].Nodes);
+            Assert.False(Directory.Exists(folderDir));
+            Assert.Equal("F", b.Nodes[0].Text);
+            AssertPage(b.Nodes[0].Nodes[0], "P");
+            Assert.Equal(1, ((TagNodeObject)a[0].Tag).m_CurrentNode.ChildNodes.Count);
+        }
+    }
+}
