@@ -51,6 +51,11 @@ public class MaintenanceTests
             Assert.Contains("Export &#60;me&#62;", summary);
             Assert.Contains("Folders: 1", summary);
             Assert.Contains("Pages: 2", summary);
+
+            bar.Show("Three", "3");
+            bar.SavePage(archive);
+            ExportChm(bar, archive);
+            Assert.Contains("Pages: 3", File.ReadAllText(Path.Combine(dir, "i", "main_info.htm")));
         }
     }
 

@@ -70,4 +70,39 @@ public class TransferTests
             Assert.Equal(1, ((TagNodeObject)a[0].Tag).m_CurrentNode.ChildNodes.Count);
         }
     }
+
+    [Fact]
+    public void DragAndDrop_OfAFolderWithFourPages_MovesThemAll()
+    {
+        using (Bar bar = new Bar())
+        {
+            TreeNode[] a = ArchiveWithFolderAndPage(bar, "Four");
+            for (int i = 2; i <= 4; i++)
+            {
+                bar.Show("P" + i, "p");
+                bar.SavePage(a[1]);
+            }
+            TreeNode target = bar.NewFolder(a[0], "Target");
+            bar.Drop(a[1], target, false);
+            TreeNode moved = target.Nodes[0];
+            Assert.Equal(4, moved.Nodes.Count);
+            foreach (TreeNode page in moved.Nodes) AssertPage(page, page.Text);
+        }
+    }
+
+    [Fact]
+    public void Paste_OfAPageIntoItsOwnFolder_GivesTheCopyItsOwnFile()
+    {
+        using (Bar bar = new Bar())
+        {
+            TreeNode[] a = ArchiveWithFolderAndPage(bar, "Same folder");
+            Bar.Call(bar.Tree, "CopyNodePage", a[2], a[1]);
+            TreeNode copy = a[1].Nodes[1];
+            Assert.Equal("P(1).htm", XmlHelperClass.GetNodeFileName(copy.Tag));
+            Assert.Contains("P(1)_files/pic.gif", File.ReadAllText(Bar.PathOf(copy)));
+            XmlHelperClass.DeletePageNode(copy.Tag);
+            copy.Remove();
+            AssertPage(a[2], "P");
+        }
+    }
 }

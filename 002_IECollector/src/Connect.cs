@@ -94,7 +94,7 @@ namespace IECollector
 			// Date and time follow the current culture's long formats.
 			string CreateDate = d.ToLongDateString() + " " + d.ToLongTimeString();
 
-			// Any failure (missing template, existing target, IO error) is swallowed, so the
+			// Any failure (missing template, IO error) is swallowed, so the
 			// caller gets no sign that the summary page was not written.
 			try
 			{
@@ -105,13 +105,12 @@ namespace IECollector
 				
 				string destH = destDir + "h.gif";
 				string srcH = srcDir + "h.gif";
-				// File.Copy without overwrite throws if h.gif already exists, and the empty catch
-				// then skips the summary page as well.
-				File.Copy(srcH, destH);
+				// Overwrites the images of an earlier export into the same folder.
+				File.Copy(srcH, destH, true);
 
 				string destL = destDir + "l.gif";
 				string srcL = srcDir + "l.gif";
-				File.Copy(srcL, destL);
+				File.Copy(srcL, destL, true);
 
 				string src = srcDir + "main_info.htm";
 				StreamReader srH = new StreamReader(src);

@@ -217,10 +217,9 @@ namespace IECollector
 			TreeNode fnode = targetNode.Nodes.Add(draggedNode.Text);
 			fnode.Tag = fnode_obj;
 			SetImageIndex(fnode, StrConst.folder(), true);
-			// Children are moved into fnode, not removed from draggedNode.Nodes, so the loop does
-			// not change the collection it is walking. Errors on one child are ignored so the
-			// other children still move.
-			foreach(TreeNode dchildNode in draggedNode.Nodes)
+			// Each moved child is removed from draggedNode.Nodes, so the loop walks a copy of
+			// that collection. Errors on one child are ignored so the other children still move.
+			foreach(TreeNode dchildNode in new System.Collections.ArrayList(draggedNode.Nodes))
 			{
 				try
 				{
@@ -290,8 +289,13 @@ namespace IECollector
 			if(name == newName){ CopyPageFiles(sourcePath, newName, destPath); }
 			else{ CopyPageFilesChange(sourcePath, name, newName, destPath); }
 			// The XML node is copied from draggedNode after the file copy. When the page was given
-			// a new name, that name is never passed to the XML here.
+			// a new name, the copy's node takes it, as MoveNodePage does for a move.
 			XmlHelperClass.CopyNodePage(draggedNode, targetNode);
+			if(name != newName)
+			{
+				XmlHelperClass.ChangeFName(targetNode.LastNode.Tag, newName+".htm");
+				XmlHelperClass.SaveDoc(targetNode.LastNode.Tag);
+			}
 		}
 		
 		/// <summary>
