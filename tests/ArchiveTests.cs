@@ -103,9 +103,10 @@ public class ArchiveTests
             TreeNode b = bar.NewFolder(archive, "B");
             bar.NewFolder(a, "A1");
             bar.NewFolder(b, "B1");
-            a.Expand();
-            b.Expand();
-            b.Collapse();
+            bar.ClickPlusMinus(a);
+            bar.ClickPlusMinus(a);
+            bar.ClickPlusMinus(b);
+            Assert.Equal(new[] { true, false }, new[] { a.IsExpanded, b.IsExpanded });
             XmlHelperClass.SaveDoc(archive.Tag);
             XmlDocument doc = new XmlDocument();
             doc.Load(((TagNodeObject)archive.Tag).m_XmlHelperClass.m_FolderPath + StrConst.contens_file());

@@ -98,6 +98,19 @@ class Bar : IDisposable
         return node;
     }
 
+    /// <summary>A click on a node's plus or minus box: clicks leftwards from its label until it toggles.</summary>
+    public void ClickPlusMinus(TreeNode node)
+    {
+        bool expanded = node.IsExpanded;
+        System.Drawing.Rectangle r = node.Bounds;
+        for (int x = r.Left - 1; x >= 0 && node.IsExpanded == expanded; x--)
+        {
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, r.Top + r.Height / 2, 0);
+            Call(Tree, "OnMouseDown", e);
+            Call(Tree, "OnMouseUp", e);
+        }
+    }
+
     /// <summary>A drag of one node onto another, with Ctrl held for a copy.</summary>
     public void Drop(TreeNode dragged, TreeNode target, bool ctrl)
     {

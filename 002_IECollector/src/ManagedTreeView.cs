@@ -513,6 +513,8 @@ namespace IECollector
 		
 		protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
 		{
+			// Where the tree is managed code (Mono), its clicks, expanding and dragging start here.
+			base.OnMouseDown(e);
 			try
 			{
 				Point cursorPoint = this.PointToClient(Cursor.Position);
