@@ -28,12 +28,12 @@ namespace IECollector
 		public static string GetFileNameFrom(string text)
 		{
 			if (string.IsNullOrEmpty(text)) return "page";
-			foreach (char c in Path.GetInvalidFileNameChars())
+			// Those of this system and those of Windows, where the backslash paths come from.
+			foreach (char c in new string(Path.GetInvalidFileNameChars()) + "\\:*?\"<>|")
 			{
 				text = text.Replace(c, '_');
 			}
-			return text.Replace('\\', '_').Replace(':', '_').Replace('*', '_').Replace('?', '_')
-				.Replace('"', '_').Replace('<', '_').Replace('>', '_').Replace('|', '_');
+			return text;
 		}
 	}
 }
