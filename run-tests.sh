@@ -11,4 +11,5 @@ if [ -n "$need" ]; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need
 fi
 export MONO_IOMAP=all
-xvfb-run -a dotnet test IECollector.slnx
+dotnet build IECollector.slnx
+xvfb-run -a dotnet test IECollector.slnx --no-build
