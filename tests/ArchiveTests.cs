@@ -51,7 +51,10 @@ public class ArchiveTests
         }
         using (Bar bar = new Bar())
         {
-            bar.Tree.LoadArchive(folder);
+            foreach (ToolStripItem item in bar.Area.m_OpenButton.DropDownItems)
+            {
+                if (item.Text == "Reopen") { item.PerformClick(); break; }
+            }
             TreeNode archive = bar.Tree.Nodes[1];
             Assert.Equal("Reopen", archive.Text);
             TreeNode sub = archive.Nodes[0];
@@ -94,8 +97,9 @@ public class ArchiveTests
     }
 
     [Fact]
-    public void ExpandAndCollapse_AreKeptInTheContentsFile()
+    public void ExpandAndCollapse_AreKeptInTheContentsFile_SavedWhenTheBarCloses()
     {
+        string contents;
         using (Bar bar = new Bar())
         {
             TreeNode archive = bar.NewArchive("Expand");
@@ -107,12 +111,12 @@ public class ArchiveTests
             bar.ClickPlusMinus(a);
             bar.ClickPlusMinus(b);
             Assert.Equal(new[] { true, false }, new[] { a.IsExpanded, b.IsExpanded });
-            XmlHelperClass.SaveDoc(archive.Tag);
-            XmlDocument doc = new XmlDocument();
-            doc.Load(((TagNodeObject)archive.Tag).m_XmlHelperClass.m_FolderPath + StrConst.contens_file());
-            XmlElement[] folders = { (XmlElement)doc.DocumentElement.ChildNodes[0], (XmlElement)doc.DocumentElement.ChildNodes[1] };
-            Assert.Equal(new[] { "yes", "" }, new[] { folders[0].GetAttribute("exp"), folders[1].GetAttribute("exp") });
+            contents = ((TagNodeObject)archive.Tag).m_XmlHelperClass.m_FolderPath + StrConst.contens_file();
         }
+        XmlDocument doc = new XmlDocument();
+        doc.Load(contents);
+        XmlElement[] folders = { (XmlElement)doc.DocumentElement.ChildNodes[0], (XmlElement)doc.DocumentElement.ChildNodes[1] };
+        Assert.Equal(new[] { "yes", "" }, new[] { folders[0].GetAttribute("exp"), folders[1].GetAttribute("exp") });
     }
 
     static System.Collections.Generic.List<string> ToolStripTexts(Bar bar)
