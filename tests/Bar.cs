@@ -159,7 +159,9 @@ class Dialogs : IDisposable
 
     private void OnIdle(object sender, EventArgs e)
     {
-        foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
+        Form[] forms = new Form[Application.OpenForms.Count];
+        ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
+        foreach (Form f in forms)
         {
             if (f.Modal && f.Visible && m_Seen.Add(f))
             {
@@ -201,13 +203,5 @@ class Dialogs : IDisposable
             found.AddRange(All<T>(child));
         }
         return found;
-    }
-}
-
-static class FormCollectionExtensions
-{
-    public static IEnumerable<Form> Cast(this FormCollection forms)
-    {
-        foreach (Form f in forms) yield return f;
     }
 }
