@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using IECollector;
@@ -104,5 +105,59 @@ public class TransferTests
             copy.Remove();
             AssertPage(a[2], "P");
         }
+    }
+
+    [Fact]
+    public void DragAndDrop_WhereAFileCannotMove_KeepsEveryPageWhole_AndForgetsACopiedNodeOnlyOnceItMoved()
+    {
+        using (Bar bar = new Bar())
+        {
+            TreeNode[] a = ArchiveWithFolderAndPage(bar, "Locked");
+            bar.SavePage(a[1]);
+            TreeNode b = bar.NewArchive("Unlocked");
+            string page = Bar.PathOf(a[2]);
+            WhileLocked(page.Replace(".htm", "_files"), () => Assert.ThrowsAny<System.Exception>(() => bar.Drop(a[2], a[0], false)));
+            Assert.Same(a[1], a[2].Parent);
+            AssertPage(a[2], "P");
+
+            bar.SavePage(a[0]);
+            WhileLocked(Bar.PathOf(a[0]), () => Assert.ThrowsAny<System.Exception>(() => bar.Drop(a[2], a[0], false)));
+            Assert.Same(a[1], a[2].Parent);
+            AssertPage(a[2], "P");
+
+            Bar.Call(bar.Tree, "OnCopy_Click", new ToolStripMenuItem { Tag = a[1] }, System.EventArgs.Empty);
+            WhileLocked(page, () => bar.Drop(a[1], b, false));
+            Assert.Same(a[1], a[2].Parent);
+            Assert.Same(a[0], a[1].Parent);
+            AssertPage(a[2], "P");
+            AssertPage(b.Nodes[0].Nodes[0], "P");
+            Assert.Equal(1, ((TagNodeObject)a[1].Tag).m_CurrentNode.ChildNodes.Count);
+            Assert.NotNull(RootMenu(bar, b).Items["paste"]);
+
+            bar.Drop(a[1], b, false);
+            AssertPage(b.Nodes[1].Nodes[0], "P");
+            Assert.Null(RootMenu(bar, b).Items["paste"]);
+        }
+    }
+
+    /// <summary>Runs action while path can't be changed, as a file in use or a folder without write access on Windows.</summary>
+    static void WhileLocked(string path, System.Action action)
+    {
+        Chattr("+i", path);
+        try { action(); }
+        finally { Chattr("-i", path); }
+    }
+
+    static void Chattr(string flag, string path)
+    {
+        ProcessStartInfo psi = new ProcessStartInfo("chattr", flag + " \"" + path.Replace('\\', '/') + "\"") { UseShellExecute = false };
+        using (Process p = Process.Start(psi)) p.WaitForExit();
+    }
+
+    static ContextMenuStrip RootMenu(Bar bar, TreeNode root)
+    {
+        ContextMenuStrip menu = new ContextMenuStrip();
+        Bar.Call(bar.Tree, "InitMenu_Root", root, menu);
+        return menu;
     }
 }

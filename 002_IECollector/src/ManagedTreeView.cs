@@ -83,6 +83,8 @@ namespace IECollector
 					MoveNodeFolder(draggedNode, targetNode);
 					targetNode.Expand();
 				}
+				// A copied node that the move took out of the tree is forgotten, as after a delete.
+				if(m_CopiedNode != null && m_CopiedNode.Parent == null) m_CopiedNode = null;
 			}
 			else if(e.Effect == DragDropEffects.Copy)
 			{
@@ -114,8 +116,8 @@ namespace IECollector
 		}
 		
 		/// <summary>
-		/// The catch swallows every failure. If the .htm move succeeds and the "_files" move fails,
-		/// the page is left split between the two folders with no error shown.
+		/// A missing .htm or "_files" folder is left out. Any other failure reaches the caller
+		/// before the node moves, and nothing is left split between the two folders.
 		/// </summary>
 		private void MovePageFiles(string sourcePath, string name, string destPath)
 		{
@@ -124,12 +126,19 @@ namespace IECollector
 				string strSrcHtmFile = sourcePath + name + ".htm";
 				string strDestHtmFile = destPath + name + ".htm";
 				Directory.CreateDirectory(destPath);
-				File.Move(strSrcHtmFile, strDestHtmFile);
+				if(File.Exists(strSrcHtmFile)) File.Move(strSrcHtmFile, strDestHtmFile);
 				string strSrcCatFilesDir = sourcePath + name + "_files";
 				string strDestCatFilesDir = destPath + name + "_files";
-				Directory.Move(strSrcCatFilesDir, strDestCatFilesDir);
+				if(Directory.Exists(strSrcCatFilesDir)) Directory.Move(strSrcCatFilesDir, strDestCatFilesDir);
 			}catch
-			{}
+			{
+				// The .htm goes back, or the copy that a failed move left behind is deleted.
+				string strSrcHtmFile = sourcePath + name + ".htm";
+				string strDestHtmFile = destPath + name + ".htm";
+				if(File.Exists(strDestHtmFile) && File.Exists(strSrcHtmFile)) File.Delete(strDestHtmFile);
+				else if(File.Exists(strDestHtmFile)) File.Move(strDestHtmFile, strSrcHtmFile);
+				throw;
+			}
 		}
 		
 		/// <summary>
@@ -145,9 +154,6 @@ namespace IECollector
 			string strFileCont = srHtm.ReadToEnd();
 			srHtm.Close();
 			srHtm.Dispose();
-			// The source .htm is deleted before the new file is written. If the write fails, the
-			// page content exists only in memory and is lost.
-			File.Delete(strSrcHtmFile);
 			string oldFilesDir = old_name + "_files";
 			string newFilesDir = name + "_files";
 			strFileCont = strFileCont.Replace(oldFilesDir, newFilesDir);
@@ -157,7 +163,10 @@ namespace IECollector
 			// Moving _files folder
 			string strSrcCatFilesDir = sourcePath + old_name + "_files";
 			string strDestCatFilesDir = destPath + name + "_files";
-			Directory.Move(strSrcCatFilesDir, strDestCatFilesDir);
+			if(Directory.Exists(strSrcCatFilesDir)) Directory.Move(strSrcCatFilesDir, strDestCatFilesDir);
+			// The source .htm is deleted only once the page is written and its folder moved, so a
+			// failed write leaves it in place.
+			File.Delete(strSrcHtmFile);
 		}
 		
 		/// <summary>
@@ -194,8 +203,8 @@ namespace IECollector
 		
 		/// <summary>
 		/// A folder is moved by building a new folder under the target and moving each child into
-		/// it one at a time. After that the source directory and its XML node are deleted. Nested
-		/// folders go through this same method recursively.
+		/// it one at a time. Once every child has moved, the source directory and its XML node are
+		/// deleted. Nested folders go through this same method recursively.
 		/// </summary>
 		private void MoveNodeFolder(TreeNode draggedNode, TreeNode targetNode)
 		{
@@ -230,8 +239,8 @@ namespace IECollector
 				}catch {}
 			}
 			if(draggedNode.IsExpanded) fnode.Expand();
-			// The whole source directory is deleted recursively, including any child whose move
-			// failed above, so that child's files are lost.
+			// A child whose move failed is still in draggedNode, so the source folder stays with it.
+			if(draggedNode.Nodes.Count > 0) return;
 			Directory.Delete(XmlHelperClass.GetAbsoluteNodeFilePath(draggedNode.Tag), true);
 			XmlHelperClass.DeleteFolderNode(draggedNode.Tag);
 			draggedNode.Remove();
@@ -249,7 +258,11 @@ namespace IECollector
 				string strDestCatFilesDir = destPath + name + "_files";
 				FileDirHelper.copyDirectory(strSrcCatFilesDir, strDestCatFilesDir);
 			}catch
-			{}
+			{
+				// The copied .htm is deleted, and the caller makes no node for the failed copy.
+				File.Delete(destPath + name + ".htm");
+				throw;
+			}
 		}
 		
 		/// <summary>
@@ -427,10 +440,10 @@ namespace IECollector
 				if(e.Label.Length > 0)
 				{ string new_name = e.Label; }
 				XmlHelperClass.ChangeNodeTitle(e.Node.Tag, e.Label);
-				// LabelEdit is turned on only for the length of one rename. Turning it off here
-				// stops the user from starting edits by clicking.
-				LabelEdit = false;
 			}catch{}
+			// LabelEdit is turned on only for the length of one rename. Turning it off here, also
+			// after a cancelled edit, stops the user from starting edits by clicking.
+			LabelEdit = false;
 			// Renaming an archive root also triggers a repository refresh.
 			if(StrConst.root() == XmlHelperClass.GetTypeNode(e.Node.Tag))
 			{ SubclassExplorerHelper.PostRefreshRepository(); }
