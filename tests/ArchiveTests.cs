@@ -45,7 +45,7 @@ public class ArchiveTests
             bar.SavePage(sub);
             bar.Show("Gone", "g");
             File.Delete(Bar.PathOf(bar.SavePage(sub)));
-            bar.NewFolder(archive, "Lost");
+            XmlHelperClass.CreateChildFolderNode(archive, "Lost", null);
             Directory.Delete(Bar.PathOf(archive.Nodes[1]));
             sub.Expand();
         }

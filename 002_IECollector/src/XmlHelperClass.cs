@@ -78,9 +78,8 @@ namespace IECollector
 		// FOLDER NODE
 		public static TreeNode CreateChildFolderNode(TreeNode parNode, string name, string fname)
 		{
-			// The XML folder gets the default new-folder title, while the tree node shows the name
-			// passed in.
-			object ato = CreateChildFolderNode(parNode.Tag, StrConst.new_folder(), fname);
+			// The XML folder and the tree node both get the name passed in.
+			object ato = CreateChildFolderNode(parNode.Tag, name, fname);
 			TreeNode node = parNode.Nodes.Add(name);
 			node.Tag = ato;
 			ManagedTreeView.SetImageIndex(node, StrConst.folder(), true);
