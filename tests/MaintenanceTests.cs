@@ -65,7 +65,7 @@ public class MaintenanceTests
         using (Bar bar = new Bar())
         {
             TreeNode archive = bar.NewArchive("Repair");
-            bar.Show("Kept", "k");
+            bar.Show("Kept it", "k");
             bar.SavePage(archive);
             bar.Show("Lost", "l");
             File.Delete(Bar.PathOf(bar.SavePage(archive)));
@@ -84,7 +84,7 @@ public class MaintenanceTests
             }
             Assert.Equal(new[] { "1", "1", "0" }, first);
             Assert.Equal(new[] { "0", "0", "1" }, second);
-            Assert.Equal(new[] { "Kept", "New Folder", "Found" }, new[] { archive.Nodes[0].Text, archive.Nodes[1].Text, archive.Nodes[2].Text });
+            Assert.Equal(new[] { "Kept it", "New Folder", "Found" }, new[] { archive.Nodes[0].Text, archive.Nodes[1].Text, archive.Nodes[2].Text });
             Assert.Equal("found.htm", XmlHelperClass.GetNodeFileName(archive.Nodes[2].Tag));
         }
     }

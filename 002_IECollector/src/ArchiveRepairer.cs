@@ -97,8 +97,8 @@ namespace IECollector
 			}
 			DirectoryInfo info = new DirectoryInfo(parPath);
 			FileInfo[] fileInfo = info.GetFiles("*.htm", SearchOption.TopDirectoryOnly);
-			// The thirteen-'?' wildcard also matches shorter names (such as a page's "_files"
-			// folder), so only names of exactly thirteen characters are taken below.
+			// The thirteen-'?' wildcard also matches shorter names, so only names of exactly
+			// thirteen characters are taken below, and not a page's "_files" folder.
 			DirectoryInfo[] dirInfo = info.GetDirectories("?????????????", SearchOption.TopDirectoryOnly);
 
 			StringCollection strCol = new StringCollection();
@@ -115,7 +115,7 @@ namespace IECollector
 			{
 				foreach (DirectoryInfo di in dirInfo)
 				{
-					if (di.Name.Length == 13) strCol.Add(di.Name);
+					if (di.Name.Length == 13 && !di.Name.EndsWith("_files")) strCol.Add(di.Name);
 				}
 			}
 			// Names already in the tree are dropped, leaving only unknown files and folders.
@@ -149,8 +149,8 @@ namespace IECollector
 					string title = "no title";
 					int tidx1 = pageData.IndexOf("<title>", StringComparison.OrdinalIgnoreCase);
 					int tidx2 = pageData.IndexOf("</title>", StringComparison.OrdinalIgnoreCase);
-					// With both tags missing, -1 < -1 is false and "no title" stays.
-					if (tidx1 < tidx2)
+					// With the opening tag missing, or both, "no title" stays.
+					if (-1 < tidx1 && tidx1 < tidx2)
 					{
 						tidx1 += "<title>".Length;
 						title = pageData.Substring(tidx1, tidx2 - tidx1);
