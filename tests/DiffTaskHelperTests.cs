@@ -23,4 +23,18 @@ public class DiffTaskHelperTests
         Assert.Equal(new[] { 1, 2 }, seen);
         Assert.True(File.Exists(Path.Combine(dir, "two.chm")));
     }
+
+    [Fact]
+    public void EventProvider_Dispose_DisconnectsItsHandlers()
+    {
+        DiffTaskHelperClass helper = new DiffTaskHelperClass();
+        object provider = System.Activator.CreateInstance(typeof(_IDiffTaskHelperEvents_Event).Assembly.GetType("DiffHelperLib._IDiffTaskHelperEvents_EventProvider"),
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public, null, new object[] { helper }, null);
+        int seen = 0;
+        ((_IDiffTaskHelperEvents_Event)provider).OnProcessElement += delegate { seen++; };
+        helper.CompileCHM("echo Note: Scanning file a.htm.", 1);
+        ((System.IDisposable)provider).Dispose();
+        helper.CompileCHM("echo Note: Scanning file a.htm.", 1);
+        Assert.Equal(1, seen);
+    }
 }
