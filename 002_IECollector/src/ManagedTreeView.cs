@@ -121,10 +121,10 @@ namespace IECollector
 		/// </summary>
 		private void MovePageFiles(string sourcePath, string name, string destPath)
 		{
+			string strSrcHtmFile = sourcePath + name + ".htm";
+			string strDestHtmFile = destPath + name + ".htm";
 			try
 			{
-				string strSrcHtmFile = sourcePath + name + ".htm";
-				string strDestHtmFile = destPath + name + ".htm";
 				Directory.CreateDirectory(destPath);
 				if(File.Exists(strSrcHtmFile)) File.Move(strSrcHtmFile, strDestHtmFile);
 				string strSrcCatFilesDir = sourcePath + name + "_files";
@@ -133,8 +133,6 @@ namespace IECollector
 			}catch
 			{
 				// The .htm goes back, or the copy that a failed move left behind is deleted.
-				string strSrcHtmFile = sourcePath + name + ".htm";
-				string strDestHtmFile = destPath + name + ".htm";
 				if(File.Exists(strDestHtmFile) && File.Exists(strSrcHtmFile)) File.Delete(strDestHtmFile);
 				else if(File.Exists(strDestHtmFile)) File.Move(strDestHtmFile, strSrcHtmFile);
 				throw;
@@ -248,10 +246,10 @@ namespace IECollector
 		
 		private void CopyPageFiles(string sourcePath, string name, string destPath)
 		{
+			string strSrcHtmFile = sourcePath + name + ".htm";
+			string strDestHtmFile = destPath + name + ".htm";
 			try
 			{
-				string strSrcHtmFile = sourcePath + name + ".htm";
-				string strDestHtmFile = destPath + name + ".htm";
 				Directory.CreateDirectory(destPath);
 				File.Copy(strSrcHtmFile, strDestHtmFile);
 				string strSrcCatFilesDir = sourcePath + name + "_files";
@@ -260,7 +258,7 @@ namespace IECollector
 			}catch
 			{
 				// The copied .htm is deleted, and the caller makes no node for the failed copy.
-				File.Delete(destPath + name + ".htm");
+				File.Delete(strDestHtmFile);
 				throw;
 			}
 		}
