@@ -1,29 +1,109 @@
 namespace DiffHelperLib
 {
+    using System;
+    using System.Collections;
+    using System.Runtime.InteropServices;
+    using System.Runtime.InteropServices.ComTypes;
     using System.Threading;
 
-    internal sealed partial class _IDiffTaskHelperEvents_EventProvider
+    [ClassInterface(ClassInterfaceType.None), ComVisible(false)]
+    internal sealed partial class _IDiffTaskHelperEvents_EventProvider : _IDiffTaskHelperEvents_Event, IDisposable
     {
-        // Called by Dispose: unadvises every sink still connected.
-        private void Finalize()
+        private ArrayList m_aEventSinkHelpers;
+        private IConnectionPoint m_ConnectionPoint;
+        private IConnectionPointContainer m_ConnectionPointContainer;
+
+        public _IDiffTaskHelperEvents_EventProvider(object RCWinterface)
         {
-            Monitor.Enter(this);
-            try
+            // The cast throws InvalidCastException if the wrapped object does not implement
+            // IConnectionPointContainer.
+            this.m_ConnectionPointContainer = (IConnectionPointContainer) RCWinterface;
+        }
+
+        private void Init()
+        {
+            IConnectionPoint ppCP = null;
+            // The interface ID of the outgoing event interface whose connection point is
+            // requested.
+            Guid g = new Guid(new byte[] { 
+                30, 0x79, 0x20, 0x37, 0x1b, 0x6a, 0xf6, 0x4a, 0xbf, 0x81, 0xd7, 0xd9, 0xd4, 0xa7, 0xf9, 0x3e
+             });
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out ppCP);
+            this.m_ConnectionPoint = ppCP;
+            this.m_aEventSinkHelpers = new ArrayList();
+        }
+
+        public event _IDiffTaskHelperEvents_OnProcessElementEventHandler OnProcessElement
+        {
+            add
             {
-                if (this.m_ConnectionPoint != null)
+                // Add and remove are serialized on this instance, so the connection point and sink
+                // list change together.
+                Monitor.Enter(this);
+                try
                 {
-                    foreach (_IDiffTaskHelperEvents_SinkHelper ehelper in this.m_aEventSinkHelpers)
+                    // Connects lazily on first subscription, and again after the last subscriber
+                    // has left.
+                    if (this.m_ConnectionPoint == null)
                     {
-                        this.m_ConnectionPoint.Unadvise(ehelper.m_dwCookie);
+                        this.Init();
                     }
-                    this.m_ConnectionPoint = null;
-                    this.m_aEventSinkHelpers = null;
+                    int pdwCookie = 0;
+                    _IDiffTaskHelperEvents_SinkHelper obj = new _IDiffTaskHelperEvents_SinkHelper();
+                    // Each handler gets its own sink and cookie. Adding the same delegate twice
+                    // creates two sinks.
+                    this.m_ConnectionPoint.Advise(obj, out pdwCookie);
+                    obj.m_dwCookie = pdwCookie;
+                    obj.m_OnProcessElementDelegate = value;
+                    this.m_aEventSinkHelpers.Add(obj);
+                }
+                finally
+                {
+                    Monitor.Exit(this);
                 }
             }
-            finally
+            remove
             {
-                Monitor.Exit(this);
+                Monitor.Enter(this);
+                try
+                {
+                    // Null before any subscription and after the last one is removed, so removing
+                    // an unknown handler does nothing.
+                    if (this.m_aEventSinkHelpers != null)
+                    {
+                        int count = this.m_aEventSinkHelpers.Count;
+                        for (int i = 0; i < count; i++)
+                        {
+                            _IDiffTaskHelperEvents_SinkHelper ehelper = (_IDiffTaskHelperEvents_SinkHelper) this.m_aEventSinkHelpers[i];
+                            if ((ehelper.m_OnProcessElementDelegate != null) && ehelper.m_OnProcessElementDelegate.Equals(value))
+                            {
+                                this.m_aEventSinkHelpers.RemoveAt(i);
+                                this.m_ConnectionPoint.Unadvise(ehelper.m_dwCookie);
+                                // The count was taken before RemoveAt, so one means the list is
+                                // now empty.
+                                if (count <= 1)
+                                {
+                                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                                    this.m_ConnectionPoint = null;
+                                    this.m_aEventSinkHelpers = null;
+                                }
+                                // Only the first matching sink is removed.
+                                return;
+                            }
+                        }
+                    }
+                }
+                finally
+                {
+                    Monitor.Exit(this);
+                }
             }
+        }
+
+        public void Dispose()
+        {
+            this.Finalize();
+            GC.SuppressFinalize(this);
         }
     }
 }
