@@ -25,9 +25,7 @@ namespace DiffHelperLib
             IConnectionPoint ppCP = null;
             // The interface ID of the outgoing event interface whose connection point is
             // requested.
-            Guid g = new Guid(new byte[] { 
-                30, 0x79, 0x20, 0x37, 0x1b, 0x6a, 0xf6, 0x4a, 0xbf, 0x81, 0xd7, 0xd9, 0xd4, 0xa7, 0xf9, 0x3e
-             });
+            Guid g = typeof(_IDiffTaskHelperEvents).GUID;
             this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out ppCP);
             this.m_ConnectionPoint = ppCP;
             this.m_aEventSinkHelpers = new ArrayList();
