@@ -70,7 +70,7 @@ namespace IECollector
 			if(draggedNode == null || targetNode == null) return;
 			// Dropping a node onto itself does nothing, and neither does dropping it into its own
 			// subtree (next line).
-			if(draggedNode.Equals((object)targetNode)) return;
+			if(draggedNode.Equals(targetNode)) return;
 			if(ContainsNode(draggedNode, targetNode)) return;
 			if(e.Effect == DragDropEffects.Move)
 			{
@@ -111,7 +111,7 @@ namespace IECollector
 		private bool ContainsNode(TreeNode node1, TreeNode node2)
 		{
 			if (node2.Parent == null) return false;
-			if (node2.Parent.Equals((object)node1)) return true;
+			if (node2.Parent.Equals(node1)) return true;
 			return ContainsNode(node1, node2.Parent);
 		}
 		
@@ -522,7 +522,7 @@ namespace IECollector
             }
         }
 		
-		protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
+		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			// Where the tree is managed code (Mono), its clicks, expanding and dragging start here.
 			base.OnMouseDown(e);
@@ -537,9 +537,9 @@ namespace IECollector
 				{
 					string help_file_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) +
 					                                            Path.DirectorySeparatorChar + "WPAHelp.chm";
-					DiffHelperLib.DiffTaskHelperClass help_method = new DiffTaskHelperClass();
+					DiffTaskHelperClass help_method = new DiffTaskHelperClass();
 					help_method.ShowHtmlHelp(0, help_file_path, 
-					                  DiffHelperLib.HTML_HELP_COMMAND.HH_DISPLAY_TOPIC, 8);
+					                  HTML_HELP_COMMAND.HH_DISPLAY_TOPIC, 8);
 					return;
 				}
 			}catch{}
@@ -579,9 +579,9 @@ namespace IECollector
 				{
 					string help_file_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) +
 					                                            Path.DirectorySeparatorChar + "WPAHelp.chm";
-					DiffHelperLib.DiffTaskHelperClass help_method = new DiffTaskHelperClass();
+					DiffTaskHelperClass help_method = new DiffTaskHelperClass();
 					help_method.ShowHtmlHelp(0, help_file_path, 
-					                  DiffHelperLib.HTML_HELP_COMMAND.HH_DISPLAY_TOPIC, 8);
+					                  HTML_HELP_COMMAND.HH_DISPLAY_TOPIC, 8);
 					return;
 				}
 				ImageList imLIconList = new ImageList();
@@ -642,7 +642,7 @@ namespace IECollector
 			cm.Items.Add(itss);
 			// Paste is offered only where it would be accepted. These are the same three checks as
 			// OnPaste_Click, so the target is never the copied node or inside it.
-			if(m_CopiedNode != null && !m_CopiedNode.Equals((object)tn) && !ContainsNode(m_CopiedNode, tn))
+			if(m_CopiedNode != null && !m_CopiedNode.Equals(tn) && !ContainsNode(m_CopiedNode, tn))
 			{
 				it = new ToolStripMenuItem("Paste", null, new EventHandler(OnPaste_Click));
 				it.ImageIndex = 10; it.Name = "paste"; it.Tag = tn;
@@ -670,7 +670,7 @@ namespace IECollector
 			it = new ToolStripMenuItem("Copy", null, new EventHandler(OnCopy_Click));
 			it.ImageIndex = 9; it.Name = "copy"; it.Tag = tn;
 			cm.Items.Add(it);
-			if(m_CopiedNode != null && !m_CopiedNode.Equals((object)tn) && !ContainsNode(m_CopiedNode, tn))
+			if(m_CopiedNode != null && !m_CopiedNode.Equals(tn) && !ContainsNode(m_CopiedNode, tn))
 			{
 				it = new ToolStripMenuItem("Paste", null, new EventHandler(OnPaste_Click));
 				it.ImageIndex = 10; it.Name = "paste"; it.Tag = tn;
@@ -915,7 +915,7 @@ namespace IECollector
 			ToolStripMenuItem cmi = (ToolStripMenuItem)sender;
 			TreeNode targetNode = (TreeNode)cmi.Tag;
 			if(m_CopiedNode == null) return;
-			if(m_CopiedNode.Equals((object)targetNode)) return;
+			if(m_CopiedNode.Equals(targetNode)) return;
 			if(ContainsNode(m_CopiedNode, targetNode)) return;
 			if(StrConst.page() == XmlHelperClass.GetTypeNode(m_CopiedNode.Tag))
 			{

@@ -277,7 +277,7 @@ namespace IECollector
 			return ato.m_XmlHelperClass.GetWebLocation(ato.m_CurrentNode);
 		}
 
-		private static void ChangeHelperClass(System.Windows.Forms.TreeNode treeNode, XmlHelperClass m_XmlHelperClass)
+		private static void ChangeHelperClass(TreeNode treeNode, XmlHelperClass m_XmlHelperClass)
 		{
 			TagNodeObject ato = (TagNodeObject)treeNode.Tag;
 			ato. m_XmlHelperClass = m_XmlHelperClass;
@@ -335,7 +335,7 @@ namespace IECollector
 		/// Only the XML entry is moved, and its fname, title and href are copied as they are. Any
 		/// other attributes, such as the expand flag, are not carried over.
 		/// </summary>
-		private System.Xml.XmlNode MoveNodePage(XmlNode sourceNode, XmlNode destNode)
+		private XmlNode MoveNodePage(XmlNode sourceNode, XmlNode destNode)
 		{
 			XmlNode sourceNodeParent = sourceNode.ParentNode;
 			sourceNode = sourceNodeParent.RemoveChild(sourceNode);
@@ -347,7 +347,7 @@ namespace IECollector
 			string sourceNodeTitle    = GetAttribute(sourceNode, StrConst.title());
 			return this.CreateChildPageNode(destNode,  sourceNodeFileName, sourceNodeTitle, sourceNodeWebLocation);
 		}
-		private System.Xml.XmlNode CopyNodePage(XmlNode sourceNode, XmlNode destNode)
+		private XmlNode CopyNodePage(XmlNode sourceNode, XmlNode destNode)
 		{
 			string sourceNodeWebLocation = GetWebLocation(sourceNode);
 			string sourceNodeFileName = GetNodeFileName(sourceNode);
@@ -611,7 +611,7 @@ namespace IECollector
 		public void AppendAttribute(XmlNode xml_node, string name, string value)
 		{
 			XmlAttribute xmlAtt;
-			XmlNode xatt = (XmlNode)xml_node.Attributes.GetNamedItem(name);
+			XmlNode xatt = xml_node.Attributes.GetNamedItem(name);
 			if (xatt == null)
 			{
 				xmlAtt = m_TreeXmlDoc.CreateAttribute(name);
