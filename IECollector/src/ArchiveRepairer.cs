@@ -46,7 +46,6 @@ namespace IECollector
 
 		void DeleteUnreferencedNodes(TreeNode parNode)
 		{
-			int count = parNode.Nodes.Count;
 			List<TreeNode> deletedNodes = new List<TreeNode>();
 			// Nodes are only collected here and removed in a second loop, because removing from
 			// Nodes inside this foreach would break the enumeration.

@@ -69,8 +69,7 @@ namespace IECollector
 		{
 			string MyDocsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 			string new_dir_path = MyDocsPath + m_def_proj;
-			string new_unique_dir = FileDirHelper.GetUniqueDirName(new_dir_path, archive_name);
-			return new_unique_dir;
+			return FileDirHelper.GetUniqueDirName(new_dir_path, archive_name);
 		}
 	}
 }
