@@ -37,15 +37,15 @@ namespace IECollector
 		/// Adds the path only if it is not already listed. Every listed path whose folder no longer
 		/// exists is dropped on the same pass, so calling this also prunes the list.
 		/// </summary>
-		public void AddPathIsNotPresent(string path)
+		public void AddPathIfNotPresent(string path)
 		{
-			bool is_present = true;
+			bool is_absent = true;
 			StringCollection new_coll = new StringCollection();
 			foreach (string p in ArchivesPaths)
 			{
 				if (p == path)
 				{
-					is_present = false;
+					is_absent = false;
 				}
 				if (Directory.Exists(p))
 				{
@@ -55,7 +55,7 @@ namespace IECollector
 			// The list is replaced, not edited, because a StringCollection cannot be changed while
 			// it is being enumerated.
 			ArchivesPaths = new_coll;
-			if (is_present)
+			if (is_absent)
 			{
 				ArchivesPaths.Add(path);
 			}

@@ -34,10 +34,10 @@ namespace IECollector
 		}
 
 		/// <summary>
-		/// Makes path + name, or a new name where that is taken, and returns the name used. flag
+		/// Makes path + name, or a new name where that is taken, and returns the name used. created
 		/// is false where no folder could be made.
 		/// </summary>
-		public static string GetAndCreateNewDirectory(string path, string name, out bool flag)
+		public static string GetAndCreateNewDirectory(string path, string name, out bool created)
 		{
 			try
 			{
@@ -49,11 +49,11 @@ namespace IECollector
 				{
 					Directory.CreateDirectory(path + name);
 				}
-				flag = true;
+				created = true;
 			}
 			catch (Exception)
 			{
-				flag = false;
+				created = false;
 			}
 			return name;
 		}

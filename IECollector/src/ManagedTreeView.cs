@@ -215,11 +215,11 @@ namespace IECollector
 			                                                        Path.DirectorySeparatorChar;
 			string name = Path.GetFileNameWithoutExtension(
 			                            XmlHelperClass.GetNodeFileName(draggedNode.Tag));
-			bool flag  = true;
-			name = DirHelperClass.GetAndCreateNewDirectory(destPath, name, out flag);
-			// flag false means no directory could be created, and the move is abandoned with
+			bool created;
+			name = DirHelperClass.GetAndCreateNewDirectory(destPath, name, out created);
+			// created false means no directory could be created, and the move is abandoned with
 			// nothing changed.
-			if(!flag) return;
+			if(!created) return;
 			object fnode_obj = XmlHelperClass.CreateChildFolderNode(targetNode.Tag, draggedNode.Text, name);
 			TreeNode fnode = targetNode.Nodes.Add(draggedNode.Text);
 			fnode.Tag = fnode_obj;
@@ -323,9 +323,9 @@ namespace IECollector
 			string destPath   = XmlHelperClass.GetAbsoluteNodeFilePath(targetNode.Tag) + 
 			                                                    Path.DirectorySeparatorChar;
 			string name = Path.GetFileNameWithoutExtension(XmlHelperClass.GetNodeFileName(draggedNode.Tag));
-			bool flag = true;
-			name = DirHelperClass.GetAndCreateNewDirectory(destPath, name, out flag);
-			if(!flag) return;
+			bool created;
+			name = DirHelperClass.GetAndCreateNewDirectory(destPath, name, out created);
+			if(!created) return;
 			object fnode_obj = XmlHelperClass.CreateChildFolderNode(targetNode.Tag, draggedNode.Text, name);
 			TreeNode fnode = targetNode.Nodes.Add(draggedNode.Text);
 			fnode.Tag = fnode_obj;
@@ -373,7 +373,7 @@ namespace IECollector
 				return;
 			}
 			ArchivesPathsManager paths = new ArchivesPathsManager();
-			paths.AddPathIsNotPresent(archive_path);
+			paths.AddPathIfNotPresent(archive_path);
 			paths.Save();
 			TreeNode a_node = this.Nodes.Add(a_name);
 			a_node.Tag = xmlhelper.CreateTagNodeObject();
@@ -413,18 +413,18 @@ namespace IECollector
 		
 		public void NewArchive()
 		{
-			FormAskNewNameArchive fasknewn = new FormAskNewNameArchive();
-			fasknewn.ShowDialog();
-			if(fasknewn.m_ArchiveName == null)return;
-			string archive_path = ArchivesPathsManager.GetPathForNewArchive(fasknewn.m_ArchiveName);
+			FormAskNewNameArchive ask_name_form = new FormAskNewNameArchive();
+			ask_name_form.ShowDialog();
+			if(ask_name_form.m_ArchiveName == null)return;
+			string archive_path = ArchivesPathsManager.GetPathForNewArchive(ask_name_form.m_ArchiveName);
 			XmlHelperClass xmlhelper = new XmlHelperClass();
-			xmlhelper.CreateNewArchive(archive_path, fasknewn.m_ArchiveName);
-			TreeNode a_node = this.Nodes.Add(fasknewn.m_ArchiveName);
+			xmlhelper.CreateNewArchive(archive_path, ask_name_form.m_ArchiveName);
+			TreeNode a_node = this.Nodes.Add(ask_name_form.m_ArchiveName);
 			a_node.Tag = xmlhelper.CreateTagNodeObject();
 			SetImageIndex(a_node, StrConst.root(), true);
 			XmlHelperClass.BlockArchive(a_node.Tag);
 			ArchivesPathsManager paths = new ArchivesPathsManager();
-			paths.AddPathIsNotPresent(archive_path);
+			paths.AddPathIfNotPresent(archive_path);
 			paths.Save();
 		}
 		
@@ -732,16 +732,16 @@ namespace IECollector
 			down_helper.LoadAndSavePage(m_WebBrowserManager.GetWebBrowser(), 
 			                                                  ptnfpath, out file_name, out page_title);
 			bool isAccessible = true;
-			string super_file_path = ptnfpath + file_name;
-			if(!File.Exists(super_file_path))
+			string page_file_path = ptnfpath + file_name;
+			if(!File.Exists(page_file_path))
 			{ page_title = "Saving Error!"; isAccessible = false; }
 			string location = null;
 			try
 			{
-				IHTMLDocument2 dtd = m_WebBrowserManager.MainHTMLDocHandler2();
+				IHTMLDocument2 doc = m_WebBrowserManager.MainHTMLDocHandler2();
 				// The source URL is optional. If reading it from the browser fails, the page is
 				// stored with a null location.
-				location = ((IHTMLLocation)dtd.location).href;
+				location = ((IHTMLLocation)doc.location).href;
 			}catch{}
 			object page_node = XmlHelperClass.CreateChildPageNode(ptn.Tag, file_name, page_title, location);
 			TreeNode fnode = ptn.Nodes.Add(page_title);
