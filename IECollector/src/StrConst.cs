@@ -12,7 +12,6 @@ namespace IECollector
 		public static string title() { return "title"; }
 		public static string exp() { return "exp"; }
 		public static string yes() { return "yes"; }
-		// XmlHelperClass also writes this attribute by its literal name.
 		public static string fname() { return "fname"; }
 		public static string href() { return "href"; }
 		public static string new_folder() { return "New Folder"; }

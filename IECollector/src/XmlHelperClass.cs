@@ -440,7 +440,7 @@ namespace IECollector
 			// tree images compare against.
 			XmlNode ChildNode = m_TreeXmlDoc.CreateNode(XmlNodeType.Element, StrConst.folder(), "");
 			AppendAttribute(ChildNode, StrConst.title(), title);
-			AppendAttribute(ChildNode, "fname", fname);
+			AppendAttribute(ChildNode, StrConst.fname(), fname);
 			ParentNode.AppendChild(ChildNode);
 			return ChildNode;
 		}
@@ -454,7 +454,7 @@ namespace IECollector
 			AppendAttribute(ChildNode, StrConst.title(), title);
 			string absolute_path = GetAbsoluteNodeFilePath(ParentNode);
 			string dir_name = DirHelperClass.GetAndCreateNewDirectory(absolute_path);
-			AppendAttribute(ChildNode, "fname", dir_name);
+			AppendAttribute(ChildNode, StrConst.fname(), dir_name);
 			ParentNode.AppendChild(ChildNode);
 			return ChildNode;
 		}
@@ -598,7 +598,7 @@ namespace IECollector
 			XmlNode ChildNode = m_TreeXmlDoc.CreateNode(XmlNodeType.Element, StrConst.root(), "");
 			AppendAttribute(ChildNode, StrConst.title(), title);
 			AppendAttribute(ChildNode, "version", "1.0");
-			AppendAttribute(ChildNode, "fname", StrConst.root());
+			AppendAttribute(ChildNode, StrConst.fname(), StrConst.root());
 			m_TreeXmlDoc.AppendChild(ChildNode);
 			return ChildNode;			
 		}
